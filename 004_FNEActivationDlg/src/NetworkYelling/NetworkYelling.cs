@@ -1,0 +1,125 @@
+using System;
+using System.Collections.Generic;
+using System.Net;
+using System.Net.NetworkInformation;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+
+namespace NetworkYelling
+{
+	internal class Hit
+	{
+		public string MachineName;
+		public string MachineIDString;
+		public ValueType When;
+
+		public Hit(string machineName, string machineIDStrong, ValueType when)
+		{
+			MachineName = machineName;
+			MachineIDString = machineIDStrong;
+			When = when;
+		}
+	}
+
+	internal class Receive
+	{
+		public static UdpClient m_udpClient;
+		public static Thread m_thread;
+		public static uint m_mySerialNumber;
+		public static List<Hit> m_hits = new List<Hit>();
+
+		public Receive()
+		{
+		}
+
+		public static int GetMyMachineID()
+		{
+			int machineID = 0;
+			NetworkInterface[] adapters = NetworkInterface.GetAllNetworkInterfaces();
+			foreach (NetworkInterface adapter in adapters)
+			{
+				if (adapter.OperationalStatus == OperationalStatus.Up)
+				{
+					byte[] addressBytes = adapter.GetPhysicalAddress().GetAddressBytes();
+					for (int i = 0; i < addressBytes.Length; i++)
+					{
+						// Bytes are weighted by 256^(i % 4), so a six-byte address folds bytes 4
+						// and 5 back onto the low positions: 01-02-03-04-05-06 gives 67305985 + 5
+						// + 1536 = 67307526.
+						machineID = machineID + addressBytes[i] * (int)Math.Pow(256.0, (double)(i % 4));
+					}
+					// Only the first adapter that is up counts, and the result is 0 when none is
+					// up.
+					break;
+				}
+			}
+			return machineID;
+		}
+	}
+
+	public class NetworkYelling
+	{
+		public static UdpClient m_udpclient;
+		public int m_port;
+		public static IPEndPoint m_endpoint;
+		public static IPAddress m_ipaddress;
+		public static uint m_serialnumber;
+		public bool Failed;
+		public static System.Timers.Timer m_timerYell;
+
+		/// <summary>
+		/// An address in the 224–239 multicast range, so one send reaches every listener in the
+		/// group.
+		/// </summary>
+		public static string m_ipAddressString = "230.0.0.0";
+		public static int m_portBase = 8887;
+		public static int m_appCode = 1;
+		public static int m_yellInterval = 1000000;
+		public static int m_maxYellInterval = 86400000;
+
+		public NetworkYelling()
+		{
+		}
+
+		public static void YellEvent(object obj, System.Timers.ElapsedEventArgs e)
+		{
+			// The interval doubles before each send: 1,000,000 ms, then 2,000,000, 4,000,000 and
+			// so on. It stops at 86,400,000 ms (one day), so doubling never overflows.
+			m_yellInterval = m_yellInterval * 2;
+			if (m_yellInterval > m_maxYellInterval)
+			{
+				m_yellInterval = m_maxYellInterval;
+			}
+			m_timerYell.Interval = (double)m_yellInterval;
+			Send();
+		}
+
+		public static string GetMyMachineName()
+		{
+			return Environment.MachineName;
+		}
+
+		public static string GetMyName()
+		{
+			return Environment.UserName;
+		}
+
+		public static void Send()
+		{
+			string machineName = Environment.MachineName;
+			int machineID = Receive.GetMyMachineID();
+			string userName = Environment.UserName;
+			// The serial appears twice, as serial and fullSerial. ASCII encoding turns any
+			// non-ASCII machine or user name character into '?'.
+			string message = "NetworkYelling:serial=" + m_serialnumber
+				+ "; machineName=" + machineName
+				+ "; machineID=" + machineID
+				+ "; fullSerial=" + m_serialnumber
+				+ "; userName=" + userName + ";";
+			byte[] data = Encoding.ASCII.GetBytes(message);
+			// m_udpclient and m_endpoint are static and must be set before the first timer tick.
+			m_udpclient.Send(data, data.Length, m_endpoint);
+		}
+	}
+}
