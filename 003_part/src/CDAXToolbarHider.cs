@@ -10,6 +10,17 @@ internal partial class CDAXToolbarHider : IDisposable
         Module1.PluginSetShowToolsOff ();
     }
 
+    private void RestoreToolBars ()
+    {
+        // The toolbar and the tools come back when the last overlapping hider is disposed.
+        Module1.gModalDialogActive--;
+        if (Module1.gModalDialogActive == 0)
+        {
+            Module1.ShowAppToolBars (0L, true, Module1.ShowAppToolBarTypes.kShowAppToolBarMain, Module1.ShowAppToolBarPersistence.kShowAppToolBarSessionOnly);
+            Module1.PluginSetShowToolsOn ();
+        }
+    }
+
     #region IDisposable Members
 
     protected virtual void Dispose (bool disposing)

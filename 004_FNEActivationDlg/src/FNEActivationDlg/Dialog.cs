@@ -51,6 +51,101 @@ namespace FNEActivationDlg
 
 		public Dialog()
 		{
+			InitializeComponent();
+		}
+
+		/// <summary>
+		/// Fills the fields from the cached user info, and shows the feature and the host ID.
+		/// </summary>
+		protected override unsafe void OnLoad(EventArgs e)
+		{
+			Module1.LoadCachedLicense(m_uinfo);
+			string name = UserInfo.Read(m_uinfo->Name);
+			string company = UserInfo.Read(m_uinfo->Organization);
+			string email = UserInfo.Read(m_uinfo->Email);
+			string code = UserInfo.Read(m_uinfo->ActivationCode);
+			textBoxName.Text = name;
+			textBoxCompany.Text = company;
+			textBoxEmail.Text = email;
+			textBoxActivationCode.Text = code;
+			m_SKUName = UserInfo.Read(m_pinfo->Product);
+			labelFeatureName = UserInfo.Read(m_pinfo->Feature);
+			labelFeature.Text = labelFeatureName;
+			textBoxHostId.Text = LicensingClient.HostId;
+			OnAnyUpdate();
+			base.OnLoad(e);
+		}
+
+		/// <summary>
+		/// Copies the fields into m_uinfo and enables Activate when the name and e-mail are filled
+		/// and, except for a trial, the activation code has its full length.
+		/// </summary>
+		private unsafe void OnAnyUpdate()
+		{
+			UserInfo.Write(m_uinfo->Name, textBoxName.Text);
+			UserInfo.Write(m_uinfo->Organization, textBoxCompany.Text);
+			UserInfo.Write(m_uinfo->Email, textBoxEmail.Text);
+			UserInfo.Write(m_uinfo->ActivationCode, textBoxActivationCode.Text);
+			m_actcode = textBoxActivationCode.Text.Trim();
+			buttonActivate.Enabled = textBoxName.Text.Trim().Length > 0
+				&& textBoxEmail.Text.Trim().Length > 0
+				&& (radioButtonLater.Checked || m_actcode.Length == FNE_ActivationCodeLength);
+		}
+
+		/// <summary>
+		/// Sends the request to the licensing client. When it is granted the dialog closes with
+		/// result; otherwise the user is shown why, and the dialog stays open.
+		/// </summary>
+		private unsafe void Request(string request, ActivationReturnValue result)
+		{
+			string refusal = LicensingClient.Request(request, UserInfo.Read(m_pinfo->Serial), m_actcode);
+			if (refusal != null)
+			{
+				MessageBox.Show(this, refusal, Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+				return;
+			}
+			m_activatedFeature = result == ActivationReturnValue.Deactivated ? null : labelFeatureName;
+			m_return = result;
+			Close();
+		}
+
+		private void buttonActivate_Click(object sender, EventArgs e)
+		{
+			if (radioButtonLater.Checked)
+			{
+				Request("trial", ActivationReturnValue.TrialStarted);
+			}
+			else if (radioButtonUpload.Checked)
+			{
+				Request("activate by file", ActivationReturnValue.ActivatedFromFile);
+			}
+			else
+			{
+				Request("activate online", ActivationReturnValue.Activated);
+			}
+		}
+
+		private void buttonDeactivate_Click(object sender, EventArgs e)
+		{
+			Request(radioButtonUpload.Checked ? "deactivate by file" : "deactivate online", ActivationReturnValue.Deactivated);
+		}
+
+		private void buttonHelp_Click(object sender, EventArgs e)
+		{
+			Module1.ShowWebPage("http://informatics.example/Support/Activation/", true);
+		}
+
+		private void buttonLicenseDetails_Click(object sender, EventArgs e)
+		{
+			m_numActivatedLicenses = LicensingClient.ActivatedLicenseCount;
+			m_numActivatedFeatures = LicensingClient.ActivatedFeatureCount;
+			MessageBox.Show(this, "Activated licenses: " + m_numActivatedLicenses
+				+ "\nActivated features: " + m_numActivatedFeatures, "License Details");
+		}
+
+		private void buttonLog_Click(object sender, EventArgs e)
+		{
+			MessageBox.Show(this, LicensingClient.Log.Count == 0 ? "The log is empty." : string.Join("\n", LicensingClient.Log), "Log");
 		}
 
 		protected override void Dispose(bool disposing)

@@ -33,6 +33,81 @@ namespace NetworkYelling
 		{
 		}
 
+		/// <summary>
+		/// Listens on the yelling port, joining the group when the address is a multicast one,
+		/// and records a hit for each announcement of serialNumber from another machine.
+		/// </summary>
+		public static void Start(uint serialNumber, IPAddress address, int port)
+		{
+			m_mySerialNumber = serialNumber;
+			m_udpClient = new UdpClient();
+			m_udpClient.Client.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
+			m_udpClient.Client.Bind(new IPEndPoint(IPAddress.Any, port));
+			if (address.AddressFamily == AddressFamily.InterNetwork && address.GetAddressBytes()[0] >= 224 && address.GetAddressBytes()[0] <= 239)
+			{
+				m_udpClient.JoinMulticastGroup(address);
+			}
+			m_thread = new Thread(Listen);
+			m_thread.IsBackground = true;
+			m_thread.Start();
+		}
+
+		private static void Listen()
+		{
+			IPEndPoint sender = null;
+			try
+			{
+				while (true)
+				{
+					Hit hit = Parse(Encoding.ASCII.GetString(m_udpClient.Receive(ref sender)));
+					if (hit != null)
+					{
+						lock (m_hits)
+						{
+							m_hits.Add(hit);
+						}
+					}
+				}
+			}
+			catch (SocketException)
+			{
+				// The socket was closed.
+			}
+			catch (ObjectDisposedException)
+			{
+			}
+		}
+
+		/// <summary>
+		/// Reads an announcement as NetworkYelling.Send writes it. Returns a hit when it carries
+		/// this machine's serial and comes from another machine, else null.
+		/// </summary>
+		public static Hit Parse(string message)
+		{
+			const string prefix = "NetworkYelling:";
+			if (!message.StartsWith(prefix))
+			{
+				return null;
+			}
+			Dictionary<string, string> fields = new Dictionary<string, string>();
+			foreach (string field in message.Substring(prefix.Length).Split(';'))
+			{
+				int equals = field.IndexOf('=');
+				if (equals > 0)
+				{
+					fields[field.Substring(0, equals).Trim()] = field.Substring(equals + 1);
+				}
+			}
+			string serial, machineName, machineID;
+			if (!fields.TryGetValue("serial", out serial) || serial != m_mySerialNumber.ToString()
+				|| !fields.TryGetValue("machineName", out machineName) || !fields.TryGetValue("machineID", out machineID)
+				|| (machineName == NetworkYelling.GetMyMachineName() && machineID == GetMyMachineID().ToString()))
+			{
+				return null;
+			}
+			return new Hit(machineName, machineID, DateTime.Now);
+		}
+
 		public static int GetMyMachineID()
 		{
 			int machineID = 0;
@@ -80,6 +155,31 @@ namespace NetworkYelling
 
 		public NetworkYelling()
 		{
+		}
+
+		/// <summary>
+		/// Starts yelling serialnumber: listens for other machines, announces this one at once
+		/// and then on the timer. Failed is set when the sockets can't be opened.
+		/// </summary>
+		public NetworkYelling(uint serialnumber)
+		{
+			m_serialnumber = serialnumber;
+			m_port = m_portBase + m_appCode;
+			try
+			{
+				m_ipaddress = IPAddress.Parse(m_ipAddressString);
+				m_endpoint = new IPEndPoint(m_ipaddress, m_port);
+				Receive.Start(serialnumber, m_ipaddress, m_port);
+				m_udpclient = new UdpClient(m_ipaddress.AddressFamily);
+				Send();
+				m_timerYell = new System.Timers.Timer(m_yellInterval);
+				m_timerYell.Elapsed += YellEvent;
+				m_timerYell.Start();
+			}
+			catch (SocketException)
+			{
+				Failed = true;
+			}
 		}
 
 		public static void YellEvent(object obj, System.Timers.ElapsedEventArgs e)
