@@ -32,6 +32,8 @@ namespace ChemDrawManaged
         {
             cceMonomerTemplate* selected = MonomerLibraryViewerDialogPresenter.selected_monomer(presenter);
             updatePresenter = false;
+            previewPictureBox.Image = null;
+            currentPreviewImage = null;
             resultsListView.BeginUpdate();
             resultsListView.Items.Clear();
             for (int i = 0; i < monomers->Count; i++)
