@@ -43,7 +43,8 @@ namespace NetworkYelling
 			m_udpClient = new UdpClient();
 			m_udpClient.Client.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
 			m_udpClient.Client.Bind(new IPEndPoint(IPAddress.Any, port));
-			if (address.AddressFamily == AddressFamily.InterNetwork && address.GetAddressBytes()[0] >= 224 && address.GetAddressBytes()[0] <= 239)
+			byte first = address.GetAddressBytes()[0];
+			if (address.AddressFamily == AddressFamily.InterNetwork && first >= 224 && first <= 239)
 			{
 				m_udpClient.JoinMulticastGroup(address);
 			}
@@ -69,12 +70,9 @@ namespace NetworkYelling
 					}
 				}
 			}
-			catch (SocketException)
+			catch (Exception e) when (e is SocketException || e is ObjectDisposedException)
 			{
 				// The socket was closed.
-			}
-			catch (ObjectDisposedException)
-			{
 			}
 		}
 
