@@ -2,7 +2,6 @@
 // defines them in its own native code; Module1 only passes pointers to them and reads fields
 // at fixed offsets, so here they are opaque, empty unmanaged structs.
 
-#pragma warning disable IDE1006
 internal struct ActivateCheck { } internal struct Atom { } internal struct AutoString { }
 internal struct BRAVIRADocument { } internal struct BRAVIRAView { }
 internal struct C3DFFAtomType { } internal struct C3XColorRGBA { } internal struct C3XDocument { }
