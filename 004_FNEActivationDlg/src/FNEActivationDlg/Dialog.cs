@@ -60,6 +60,8 @@ namespace FNEActivationDlg
 		protected override unsafe void OnLoad(EventArgs e)
 		{
 			Module1.LoadCachedLicense(m_uinfo);
+			// Read every field before setting any text box: each TextChanged runs OnAnyUpdate,
+			// which copies all the boxes, still empty, back into m_uinfo.
 			string name = UserInfo.Read(m_uinfo->Name);
 			string company = UserInfo.Read(m_uinfo->Organization);
 			string email = UserInfo.Read(m_uinfo->Email);
