@@ -355,9 +355,9 @@ namespace ChemDrawManaged
                 MonomerLibraryViewerDialogPresenter.select_monomer(presenter, ptr);
             }
             UpdateUI();
-            // Clears the old preview first so that a stale image is not left showing when the
-            // selection becomes empty.
-            previewPictureBox.Image = null;
+            // Clears the old preview first so that a stale image is neither left showing nor drawn
+            // again on a resize when the selection becomes empty.
+            ClearPreview();
             if (resultsListView.SelectedItems.Count > 0)
             {
                 currentPreviewImage = GenerateEMFForSelectedMonomer();
@@ -465,7 +465,12 @@ namespace ChemDrawManaged
                 Image image = currentPreviewImage.get_resized_image(
                     previewPictureBox.Width,
                     previewPictureBox.Height);
+                Image oldImage = previewPictureBox.Image;
                 previewPictureBox.Image = image;
+                if (oldImage != null)
+                {
+                    oldImage.Dispose();
+                }
             }
         }
 

@@ -32,8 +32,7 @@ namespace ChemDrawManaged
         {
             cceMonomerTemplate* selected = MonomerLibraryViewerDialogPresenter.selected_monomer(presenter);
             updatePresenter = false;
-            previewPictureBox.Image = null;
-            currentPreviewImage = null;
+            ClearPreview();
             resultsListView.BeginUpdate();
             resultsListView.Items.Clear();
             for (int i = 0; i < monomers->Count; i++)
@@ -55,6 +54,24 @@ namespace ChemDrawManaged
             }
             updatePresenter = true;
             UpdateUI();
+        }
+
+        /// <summary>
+        /// Releases the preview shown and the image that it was made from.
+        /// </summary>
+        private void ClearPreview()
+        {
+            Image shown = previewPictureBox.Image;
+            previewPictureBox.Image = null;
+            if (shown != null)
+            {
+                shown.Dispose();
+            }
+            if (currentPreviewImage != null)
+            {
+                currentPreviewImage.Dispose();
+                currentPreviewImage = null;
+            }
         }
 
         /// <summary>
