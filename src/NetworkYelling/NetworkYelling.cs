@@ -14,10 +14,10 @@ namespace NetworkYelling
 		public string MachineIDString;
 		public ValueType When;
 
-		public Hit(string machineName, string machineIDStrong, ValueType when)
+		public Hit(string machineName, string machineIDString, ValueType when)
 		{
 			MachineName = machineName;
-			MachineIDString = machineIDStrong;
+			MachineIDString = machineIDString;
 			When = when;
 		}
 	}
@@ -120,7 +120,7 @@ namespace NetworkYelling
 						// Bytes are weighted by 256^(i % 4), so a six-byte address folds bytes 4
 						// and 5 back onto the low positions: 01-02-03-04-05-06 gives 67305985 + 5
 						// + 1536 = 67307526.
-						machineID = machineID + addressBytes[i] * (int)Math.Pow(256.0, (double)(i % 4));
+						machineID = machineID + addressBytes[i] * (int)Math.Pow(256.0, i % 4);
 					}
 					// Only the first adapter that is up counts, and the result is 0 when none is
 					// up.
@@ -189,7 +189,7 @@ namespace NetworkYelling
 			{
 				m_yellInterval = m_maxYellInterval;
 			}
-			m_timerYell.Interval = (double)m_yellInterval;
+			m_timerYell.Interval = m_yellInterval;
 			Send();
 		}
 
