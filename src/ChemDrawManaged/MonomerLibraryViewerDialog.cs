@@ -66,10 +66,9 @@ namespace ChemDrawManaged
 
         private void DisposeComponents()
         {
-            IContainer container = components;
-            if (container != null)
+            if (components != null)
             {
-                container.Dispose();
+                components.Dispose();
             }
         }
 
@@ -438,16 +437,15 @@ namespace ChemDrawManaged
         /// </summary>
         private void LayoutColumns()
         {
-            Size clientSize = resultsListView.ClientSize;
-            int width = clientSize.Width;
+            int width = resultsListView.ClientSize.Width;
             foreach (ColumnHeader columnHeader in resultsListView.Columns)
             {
-                int num = 12;
+                int percent = 12;
                 if (columnHeader == columnHeaderName)
                 {
-                    num = 40;
+                    percent = 40;
                 }
-                columnHeader.Width = num * width / 100;
+                columnHeader.Width = percent * width / 100;
             }
             // A width of -2 stretches the last column to fill the remaining space, which absorbs
             // rounding from the integer division.
