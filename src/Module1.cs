@@ -18,7 +18,7 @@ internal static partial class Module1
     {
         // The length argument of -1 passes the source text without an explicit length. A null
         // source text is possible when the source is empty.
-        fbj(target, GetAutoStringText(source), -1);
+        SetAutoStringText(target, GetAutoStringText(source), -1);
         return target;
     }
 
@@ -37,7 +37,7 @@ internal static partial class Module1
         {
             return null;
         }
-        std.ee* value = (std.ee*)stored;
+        std.basic_string* value = (std.basic_string*)stored;
         sbyte* chars = (sbyte*)value;
         // When the int at offset 20 is 16 or more, the text lives behind the pointer stored at
         // offset 0. Below 16, the characters sit inline at the start of the object, so the
@@ -51,7 +51,7 @@ internal static partial class Module1
 
     internal static unsafe void DestroyStringHolder(la* holder)
     {
-        fkk((std.rr*)holder);
+        DestroyHeldString((std.rr*)holder);
     }
 
     internal static unsafe void DestroyGrid(DensityCube* cube)
@@ -59,17 +59,17 @@ internal static partial class Module1
         // The grid sits 8 bytes into the cube, and its storage is released at offset 12 of the
         // grid.
         Grid3D* grid = (Grid3D*)((byte*)cube + 8);
-        ftt((std.ph*)((byte*)grid + 12));
+        FreeGridStorage((std.ph*)((byte*)grid + 12));
     }
 
     internal static unsafe void DestroyGrid(Grid3D* grid)
     {
-        ftt((std.ph*)((byte*)grid + 12));
+        FreeGridStorage((std.ph*)((byte*)grid + 12));
     }
 
     internal static unsafe void DestroyGrid(ln* grid)
     {
-        ftt((std.ph*)((byte*)grid + 12));
+        FreeGridStorage((std.ph*)((byte*)grid + 12));
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
@@ -122,7 +122,7 @@ internal static partial class Module1
     internal static unsafe void DestroyGrid(SurfaceDensityCube* cube)
     {
         Grid3D* grid = (Grid3D*)((byte*)cube + 8);
-        ftt((std.ph*)((byte*)grid + 12));
+        FreeGridStorage((std.ph*)((byte*)grid + 12));
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
@@ -185,17 +185,17 @@ internal static partial class Module1
 
     internal static unsafe void DestroySurface(Surface* surface)
     {
-        fcg((IChem3DSurface*)surface);
+        DestroyChem3DSurface((IChem3DSurface*)surface);
     }
 
     internal static unsafe void DestroyTree(lo* tree)
     {
-        hah((std.abz*)tree, (std.aca*)tree);
+        FreeTreeNodes((std.abz*)tree, (std.aca*)tree);
     }
 
     internal static unsafe void DestroyTree(std.lq* tree)
     {
-        hah((std.abz*)tree, (std.aca*)tree);
+        FreeTreeNodes((std.abz*)tree, (std.aca*)tree);
     }
 
     internal static unsafe BRAVIRADocument* GetDocument(BRAVIRAView* view)
@@ -285,9 +285,9 @@ internal static partial class Module1
         return (csTimer*)*(int*)((byte*)timeout + 36);
     }
 
-    internal static unsafe std.ee* GetAtomTypeName(C3DFFAtomType* atomType)
+    internal static unsafe std.basic_string* GetAtomTypeName(C3DFFAtomType* atomType)
     {
-        return (std.ee*)((byte*)atomType + 4);
+        return (std.basic_string*)((byte*)atomType + 4);
     }
 
     internal static unsafe int GetAtomTypeFirstValue(C3DFFAtomType* atomType)
@@ -331,7 +331,7 @@ internal static partial class Module1
     {
         // The buffer pointer is zeroed after freeing, so a second call or a later AllocatePoints
         // does not free the same memory twice.
-        krr((void*)*(int*)((byte*)points + 8));
+        delete((void*)*(int*)((byte*)points + 8));
         *(int*)((byte*)points + 8) = 0;
     }
 
@@ -339,7 +339,7 @@ internal static partial class Module1
     {
         // Any previous buffer is released and the pointer cleared before the new allocation. If
         // the allocation throws, the object is left without a dangling pointer.
-        krr((void*)*(int*)((byte*)points + 8));
+        delete((void*)*(int*)((byte*)points + 8));
         *(int*)((byte*)points + 8) = 0;
         *(int*)((byte*)points + 4) = n;
         uint size;
@@ -357,7 +357,7 @@ internal static partial class Module1
         {
             size = uint.MaxValue;
         }
-        *(int*)((byte*)points + 8) = (int)kph(size);
+        *(int*)((byte*)points + 8) = (int)@new(size);
     }
 
     internal static unsafe na* GetSelectionList(ModelSelectionState* state)
@@ -372,12 +372,12 @@ internal static partial class Module1
 
     internal static unsafe void DestroyList(na* list)
     {
-        hab((std.aao*)list, (std.aap*)list);
+        FreeListNodes((std.aao*)list, (std.aap*)list);
     }
 
     internal static unsafe void DestroyList(std.nb* list)
     {
-        hab((std.aao*)list, (std.aap*)list);
+        FreeListNodes((std.aao*)list, (std.aap*)list);
     }
 
     internal static unsafe void SetLastSelectedObject(ViewableModel* model, ModelObject* lastSelectedObject)
@@ -410,7 +410,7 @@ internal static partial class Module1
 
     internal static unsafe void DestroyColor(ExColor* color)
     {
-        kpw((ExObject*)color);
+        DestroyExObject((ExObject*)color);
     }
 
     internal static unsafe ExObject.ObjectType GetFontObjectType(ExFont* font)
@@ -430,49 +430,49 @@ internal static partial class Module1
 
     internal static unsafe void DestroyIterator(std.nf* owner)
     {
-        // The iterator is embedded 80 bytes into its owner. It is destroyed with fii and then
-        // handed to kng.
+        // The iterator is embedded 80 bytes into its owner. It is destroyed with
+        // DestroyDerivedIterator and then handed to DestroyIteratorBase.
         std.nf* iterator = (std.nf*)((byte*)owner + 80);
-        fii(iterator);
-        kng((std.vp*)iterator);
+        DestroyDerivedIterator(iterator);
+        DestroyIteratorBase((std.vp*)iterator);
     }
 
     internal static unsafe void DestroyIterator(std.ng* owner)
     {
         // The embedded iterator here starts 104 bytes in.
         std.ng* iterator = (std.ng*)((byte*)owner + 104);
-        fif(iterator);
-        kng((std.vp*)iterator);
+        DestroyDerivedIterator(iterator);
+        DestroyIteratorBase((std.vp*)iterator);
     }
 
     internal static unsafe void DestroyContainer(ni* container)
     {
-        gzv((std.aah*)container, (std.aai*)container);
+        FreeContainerNodes((std.aah*)container, (std.aai*)container);
     }
 
     internal static unsafe void DestroyContainer(nj* container)
     {
-        gzu((std.aaf*)container, (std.aag*)container);
+        FreeContainerNodes((std.aaf*)container, (std.aag*)container);
     }
 
     internal static unsafe void DestroyContainer(std.nk* container)
     {
-        gzv((std.aah*)container, (std.aai*)container);
+        FreeContainerNodes((std.aah*)container, (std.aai*)container);
     }
 
     internal static unsafe void DestroyContainer(std.nl* container)
     {
-        gzu((std.aaf*)container, (std.aag*)container);
+        FreeContainerNodes((std.aaf*)container, (std.aag*)container);
     }
 
     internal static unsafe void DestroyContainer(nm* container)
     {
-        gzw((std.aaj*)container, (std.aak*)container);
+        FreeContainerNodes((std.aaj*)container, (std.aak*)container);
     }
 
     internal static unsafe void DestroyContainer(std.nn* container)
     {
-        gzw((std.aaj*)container, (std.aak*)container);
+        FreeContainerNodes((std.aaj*)container, (std.aak*)container);
     }
 
     internal static unsafe void UpdateEditCommandUI(EditableModelView* view, CCmdUI* pCmdUI)
@@ -486,12 +486,12 @@ internal static partial class Module1
 
     internal static unsafe void DeleteActivateCheck(std.no* holder)
     {
-        // The holder owns the check object. It is torn down with fpt and then freed as a 188-byte
-        // block, and nothing happens when the holder is empty.
+        // The holder owns the check object. It is torn down with DestroyActivateCheck and then
+        // freed as a 188-byte block, and nothing happens when the holder is empty.
         ActivateCheck* check = (ActivateCheck*)*(int*)holder;
         if (check != null)
         {
-            fpt(check);
+            DestroyActivateCheck(check);
             delete((void*)check, 188U);
         }
     }
@@ -503,7 +503,7 @@ internal static partial class Module1
     }
 
     [SecuritySafeCritical]
-    internal static unsafe LanveTec.AutoDockUI GetAutoDockUI(np* handle)
+    internal static unsafe LanveTec.AutoDockUI GetAutoDockUI(AutoDockUIHandle* handle)
     {
         // The int in the holder is a GCHandle that InitAutoDockUIHandle stored. Reading it after
         // FreeAutoDockUIHandle, when it has been set to zero, is not valid.
@@ -512,7 +512,7 @@ internal static partial class Module1
     }
 
     [SecuritySafeCritical]
-    internal static unsafe LanveTec.AutoDockUI GetAutoDockUIConst(np* handle)
+    internal static unsafe LanveTec.AutoDockUI GetAutoDockUIConst(AutoDockUIHandle* handle)
     {
         GCHandle gcHandle = (GCHandle)new IntPtr(*(int*)handle);
         return (LanveTec.AutoDockUI)gcHandle.Target;
@@ -520,7 +520,7 @@ internal static partial class Module1
 
     [SecurityCritical]
     [DebuggerStepThrough]
-    internal static unsafe np* SetAutoDockUI(np* handle, LanveTec.AutoDockUI t)
+    internal static unsafe AutoDockUIHandle* SetAutoDockUI(AutoDockUIHandle* handle, LanveTec.AutoDockUI t)
     {
         // The same handle is reused and only its target is replaced. No new handle is allocated,
         // so the holder keeps its value.
@@ -531,7 +531,7 @@ internal static partial class Module1
 
     [SecurityCritical]
     [DebuggerStepThrough]
-    internal static unsafe void FreeAutoDockUIHandle(np* handle)
+    internal static unsafe void FreeAutoDockUIHandle(AutoDockUIHandle* handle)
     {
         // Free must be called exactly once per Init. Zeroing the holder afterwards marks it as
         // released.
@@ -542,7 +542,7 @@ internal static partial class Module1
 
     [DebuggerStepThrough]
     [SecuritySafeCritical]
-    internal static unsafe np* InitAutoDockUIHandle(np* handle)
+    internal static unsafe AutoDockUIHandle* InitAutoDockUIHandle(AutoDockUIHandle* handle)
     {
         // A handle to null is allocated up front so that Set can later just retarget it. Every
         // Init needs a matching Free, or the handle leaks.
@@ -552,7 +552,7 @@ internal static partial class Module1
     }
 
     [SecuritySafeCritical]
-    internal static unsafe LanveTec.AutoDockStatus GetAutoDockStatus(nq* handle)
+    internal static unsafe LanveTec.AutoDockStatus GetAutoDockStatus(AutoDockStatusHandle* handle)
     {
         GCHandle gcHandle = (GCHandle)new IntPtr(*(int*)handle);
         return (LanveTec.AutoDockStatus)gcHandle.Target;
@@ -560,7 +560,7 @@ internal static partial class Module1
 
     [SecurityCritical]
     [DebuggerStepThrough]
-    internal static unsafe nq* SetAutoDockStatus(nq* handle, LanveTec.AutoDockStatus t)
+    internal static unsafe AutoDockStatusHandle* SetAutoDockStatus(AutoDockStatusHandle* handle, LanveTec.AutoDockStatus t)
     {
         GCHandle gcHandle = (GCHandle)new IntPtr(*(int*)handle);
         gcHandle.Target = (object)t;
@@ -569,7 +569,7 @@ internal static partial class Module1
 
     [DebuggerStepThrough]
     [SecurityCritical]
-    internal static unsafe void FreeAutoDockStatusHandle(nq* handle)
+    internal static unsafe void FreeAutoDockStatusHandle(AutoDockStatusHandle* handle)
     {
         GCHandle gcHandle = (GCHandle)new IntPtr(*(int*)handle);
         gcHandle.Free();
@@ -578,7 +578,7 @@ internal static partial class Module1
 
     [DebuggerStepThrough]
     [SecuritySafeCritical]
-    internal static unsafe nq* InitAutoDockStatusHandle(nq* handle)
+    internal static unsafe AutoDockStatusHandle* InitAutoDockStatusHandle(AutoDockStatusHandle* handle)
     {
         IntPtr pointer = (IntPtr)GCHandle.Alloc((object)null);
         *(int*)handle = (int)pointer.ToPointer();
@@ -586,7 +586,7 @@ internal static partial class Module1
     }
 
     [SecuritySafeCritical]
-    internal static unsafe System.Text.RegularExpressions.Regex GetRegex(nr* handle)
+    internal static unsafe System.Text.RegularExpressions.Regex GetRegex(RegexHandle* handle)
     {
         GCHandle gcHandle = (GCHandle)new IntPtr(*(int*)handle);
         return (System.Text.RegularExpressions.Regex)gcHandle.Target;
@@ -594,14 +594,14 @@ internal static partial class Module1
 
     [DebuggerStepThrough]
     [SecurityCritical]
-    internal static unsafe void FreeRegexHandle(nr* handle)
+    internal static unsafe void FreeRegexHandle(RegexHandle* handle)
     {
         GCHandle gcHandle = (GCHandle)new IntPtr(*(int*)handle);
         gcHandle.Free();
         *(int*)handle = 0;
     }
 
-    internal static unsafe nr* InitRegexHandle(nr* handle, System.Text.RegularExpressions.Regex t)
+    internal static unsafe RegexHandle* InitRegexHandle(RegexHandle* handle, System.Text.RegularExpressions.Regex t)
     {
         // Unlike the other holders, this one is created with its target already set, and it has no
         // setter.
@@ -624,7 +624,7 @@ internal static partial class Module1
     }
 
     [SecuritySafeCritical]
-    internal static unsafe LanveTec.AD_General GetGeneralSettings(nt* handle)
+    internal static unsafe LanveTec.AD_General GetGeneralSettings(GeneralSettingsHandle* handle)
     {
         GCHandle gcHandle = (GCHandle)new IntPtr(*(int*)handle);
         return (LanveTec.AD_General)gcHandle.Target;
@@ -632,7 +632,7 @@ internal static partial class Module1
 
     [DebuggerStepThrough]
     [SecurityCritical]
-    internal static unsafe nt* SetGeneralSettings(nt* handle, LanveTec.AD_General t)
+    internal static unsafe GeneralSettingsHandle* SetGeneralSettings(GeneralSettingsHandle* handle, LanveTec.AD_General t)
     {
         GCHandle gcHandle = (GCHandle)new IntPtr(*(int*)handle);
         gcHandle.Target = (object)t;
@@ -641,7 +641,7 @@ internal static partial class Module1
 
     [SecurityCritical]
     [DebuggerStepThrough]
-    internal static unsafe void FreeGeneralSettingsHandle(nt* handle)
+    internal static unsafe void FreeGeneralSettingsHandle(GeneralSettingsHandle* handle)
     {
         GCHandle gcHandle = (GCHandle)new IntPtr(*(int*)handle);
         gcHandle.Free();
@@ -650,7 +650,7 @@ internal static partial class Module1
 
     [DebuggerStepThrough]
     [SecuritySafeCritical]
-    internal static unsafe nt* InitGeneralSettingsHandle(nt* handle)
+    internal static unsafe GeneralSettingsHandle* InitGeneralSettingsHandle(GeneralSettingsHandle* handle)
     {
         IntPtr pointer = (IntPtr)GCHandle.Alloc((object)null);
         *(int*)handle = (int)pointer.ToPointer();
@@ -673,7 +673,7 @@ internal static partial class Module1
 
     internal static unsafe void DestroyVector(std.nu* vector)
     {
-        fqn(vector);
+        FreeVectorStorage(vector);
     }
 
     internal static unsafe std.nu* InitVector(std.nu* vector)
@@ -700,7 +700,7 @@ internal static partial class Module1
     }
 
     [SecuritySafeCritical]
-    internal static unsafe AutoDockEventHandler GetEventHandler(nx* handle)
+    internal static unsafe AutoDockEventHandler GetEventHandler(EventHandlerHandle* handle)
     {
         GCHandle gcHandle = (GCHandle)new IntPtr(*(int*)handle);
         return (AutoDockEventHandler)gcHandle.Target;
@@ -708,7 +708,7 @@ internal static partial class Module1
 
     [SecurityCritical]
     [DebuggerStepThrough]
-    internal static unsafe nx* SetEventHandler(nx* handle, AutoDockEventHandler t)
+    internal static unsafe EventHandlerHandle* SetEventHandler(EventHandlerHandle* handle, AutoDockEventHandler t)
     {
         GCHandle gcHandle = (GCHandle)new IntPtr(*(int*)handle);
         gcHandle.Target = (object)t;
@@ -717,7 +717,7 @@ internal static partial class Module1
 
     [DebuggerStepThrough]
     [SecurityCritical]
-    internal static unsafe void FreeEventHandlerHandle(nx* handle)
+    internal static unsafe void FreeEventHandlerHandle(EventHandlerHandle* handle)
     {
         GCHandle gcHandle = (GCHandle)new IntPtr(*(int*)handle);
         gcHandle.Free();
@@ -726,7 +726,7 @@ internal static partial class Module1
 
     [DebuggerStepThrough]
     [SecuritySafeCritical]
-    internal static unsafe nx* InitEventHandlerHandle(nx* handle)
+    internal static unsafe EventHandlerHandle* InitEventHandlerHandle(EventHandlerHandle* handle)
     {
         IntPtr pointer = (IntPtr)GCHandle.Alloc((object)null);
         *(int*)handle = (int)pointer.ToPointer();
@@ -734,14 +734,14 @@ internal static partial class Module1
     }
 
     [SecuritySafeCritical]
-    internal static unsafe LanveTec.AutoDockResults GetAutoDockResults(ny* handle)
+    internal static unsafe LanveTec.AutoDockResults GetAutoDockResults(AutoDockResultsHandle* handle)
     {
         GCHandle gcHandle = (GCHandle)new IntPtr(*(int*)handle);
         return (LanveTec.AutoDockResults)gcHandle.Target;
     }
 
     [SecuritySafeCritical]
-    internal static unsafe LanveTec.AutoDockResults GetAutoDockResultsConst(ny* handle)
+    internal static unsafe LanveTec.AutoDockResults GetAutoDockResultsConst(AutoDockResultsHandle* handle)
     {
         GCHandle gcHandle = (GCHandle)new IntPtr(*(int*)handle);
         return (LanveTec.AutoDockResults)gcHandle.Target;
@@ -749,7 +749,7 @@ internal static partial class Module1
 
     [SecurityCritical]
     [DebuggerStepThrough]
-    internal static unsafe ny* SetAutoDockResults(ny* handle, LanveTec.AutoDockResults t)
+    internal static unsafe AutoDockResultsHandle* SetAutoDockResults(AutoDockResultsHandle* handle, LanveTec.AutoDockResults t)
     {
         GCHandle gcHandle = (GCHandle)new IntPtr(*(int*)handle);
         gcHandle.Target = (object)t;
@@ -758,7 +758,7 @@ internal static partial class Module1
 
     [DebuggerStepThrough]
     [SecurityCritical]
-    internal static unsafe void FreeAutoDockResultsHandle(ny* handle)
+    internal static unsafe void FreeAutoDockResultsHandle(AutoDockResultsHandle* handle)
     {
         GCHandle gcHandle = (GCHandle)new IntPtr(*(int*)handle);
         gcHandle.Free();
@@ -767,7 +767,7 @@ internal static partial class Module1
 
     [SecuritySafeCritical]
     [DebuggerStepThrough]
-    internal static unsafe ny* InitAutoDockResultsHandle(ny* handle)
+    internal static unsafe AutoDockResultsHandle* InitAutoDockResultsHandle(AutoDockResultsHandle* handle)
     {
         IntPtr pointer = (IntPtr)GCHandle.Alloc((object)null);
         *(int*)handle = (int)pointer.ToPointer();
@@ -801,12 +801,12 @@ internal static partial class Module1
     internal static unsafe bool ContainsAtom(oa* atoms, Atom* atom)
     {
         // The atom collection is embedded 60 bytes into the object.
-        return fsd((aby*)((byte*)atoms + 60), atom);
+        return CollectionContainsAtom((aby*)((byte*)atoms + 60), atom);
     }
 
     internal static unsafe void ClearAtoms(oa* atoms)
     {
-        gas((std.agz*)((byte*)atoms + 60));
+        ClearAtomCollection((std.agz*)((byte*)atoms + 60));
     }
 
     internal static unsafe ValType.Type GetValueType(oc* value)
@@ -814,7 +814,7 @@ internal static partial class Module1
         return (ValType.Type)(*(int*)((byte*)value + 56));
     }
 
-    internal static unsafe sbyte* ReleaseBuffer(msclr.interop.details.od* buffer)
+    internal static unsafe sbyte* ReleaseBuffer(msclr.interop.details.char_buffer* buffer)
     {
         // Ownership of the buffer passes to the caller. The field is cleared, so FreeBuffer
         // afterwards frees nothing.
@@ -823,40 +823,40 @@ internal static partial class Module1
         return (sbyte*)data;
     }
 
-    internal static unsafe sbyte* GetBuffer(msclr.interop.details.od* buffer)
+    internal static unsafe sbyte* GetBuffer(msclr.interop.details.char_buffer* buffer)
     {
         return (sbyte*)*(int*)buffer;
     }
 
-    internal static unsafe void FreeBuffer(msclr.interop.details.od* buffer)
+    internal static unsafe void FreeBuffer(msclr.interop.details.char_buffer* buffer)
     {
-        krr((void*)*(int*)buffer);
+        delete((void*)*(int*)buffer);
     }
 
-    internal static unsafe msclr.interop.details.od* AllocateBuffer(msclr.interop.details.od* buffer, uint _size)
+    internal static unsafe msclr.interop.details.char_buffer* AllocateBuffer(msclr.interop.details.char_buffer* buffer, uint _size)
     {
-        *(int*)buffer = (int)kph(_size);
+        *(int*)buffer = (int)@new(_size);
         return buffer;
     }
 
     internal static unsafe void DestroyContainer(std.of* container)
     {
-        gzu((std.aaf*)container, (std.aag*)container);
+        FreeContainerNodes((std.aaf*)container, (std.aag*)container);
     }
 
     internal static unsafe void DestroyContainer(std.og* container)
     {
-        gzv((std.aah*)container, (std.aai*)container);
+        FreeContainerNodes((std.aah*)container, (std.aai*)container);
     }
 
     internal static unsafe void DestroyContainer(std.oh* container)
     {
-        gzw((std.aaj*)container, (std.aak*)container);
+        FreeContainerNodes((std.aaj*)container, (std.aak*)container);
     }
 
     internal static unsafe void DestroyVector(std.oi* vector)
     {
-        fqz(vector);
+        FreeVectorStorage(vector);
     }
 
     internal static unsafe ExMacroMol* GetMacroMolPointer(std.oj* holder)
@@ -876,28 +876,28 @@ internal static partial class Module1
         return holder;
     }
 
-    internal static unsafe oc* ReplaceValue(ot* values, ValType.Type type, std.ee* name, std.ee* source)
+    internal static unsafe oc* ReplaceValue(ot* values, ValType.Type type, std.basic_string* name, std.basic_string* source)
     {
         // Any existing entry with the same name and source is removed before a new one is added,
-        // so at most one such entry remains. The result is null when fji creates nothing, and the
-        // old entry is gone in that case too.
-        oc* existing = fjk(values, name, source);
+        // so at most one such entry remains. The result is null when AddValue creates nothing,
+        // and the old entry is gone in that case too.
+        oc* existing = FindValue(values, name, source);
         if (existing != null)
         {
-            fjj(values, existing);
+            RemoveValue(values, existing);
         }
-        oc* created = fji(values, type);
+        oc* created = AddValue(values, type);
         if (created != null)
         {
-            fqr(created, name);
-            fqp(created, source);
+            SetValueName(created, name);
+            SetValueSource(created, source);
         }
         return created;
     }
 
     internal static unsafe void DestroyVector(std.ou* vector)
     {
-        frh(vector);
+        FreeVectorStorage(vector);
     }
 
     internal static unsafe std.ou* InitVector(std.ou* vector)
@@ -910,14 +910,14 @@ internal static partial class Module1
 
     internal static unsafe void DestroyList(std.fx* list)
     {
-        hab((std.aao*)list, (std.aap*)list);
+        FreeListNodes((std.aao*)list, (std.aap*)list);
     }
 
     internal static unsafe na* InitList(na* list)
     {
         *(int*)list = 0;
         *(int*)((byte*)list + 4) = 0;
-        *(int*)list = (int)hhf((std.aap*)list);
+        *(int*)list = (int)AllocateListHead((std.aap*)list);
         return list;
     }
 
@@ -940,7 +940,7 @@ internal static partial class Module1
 
     internal static unsafe void DestroyVector(std.ls* vector)
     {
-        frs(vector);
+        FreeVectorStorage(vector);
     }
 
     internal static unsafe ModelObject** GetObjectAt(std.qt* vector, uint _Pos)
@@ -955,7 +955,7 @@ internal static partial class Module1
 
     internal static unsafe void DestroyVector(std.qt* vector)
     {
-        fru(vector);
+        FreeVectorStorage(vector);
     }
 
     internal static unsafe std.qt* InitVector(std.qt* vector)
@@ -984,7 +984,7 @@ internal static partial class Module1
 
     internal static unsafe void DestroyVector(std.qy* vector)
     {
-        fse(vector);
+        FreeVectorStorage(vector);
     }
 
     internal static unsafe std.qy* InitVector(std.qy* vector)
@@ -997,7 +997,7 @@ internal static partial class Module1
 
     internal static unsafe void DestroyTree(std.ra* tree)
     {
-        hah((std.abz*)tree, (std.aca*)tree);
+        FreeTreeNodes((std.abz*)tree, (std.aca*)tree);
     }
 
     internal static unsafe la* InitNullPointer(la* holder)
@@ -1006,14 +1006,14 @@ internal static partial class Module1
         return holder;
     }
 
-    internal static unsafe std.ee* GetHeldString(std.rr* holder)
+    internal static unsafe std.basic_string* GetHeldString(std.rr* holder)
     {
-        return (std.ee*)*(int*)holder;
+        return (std.basic_string*)*(int*)holder;
     }
 
-    internal static unsafe std.ee* GetHeldStringConst(std.rr* holder)
+    internal static unsafe std.basic_string* GetHeldStringConst(std.rr* holder)
     {
-        return (std.ee*)*(int*)holder;
+        return (std.basic_string*)*(int*)holder;
     }
 
     internal static unsafe void* GetDoubleValuePointer(rt* value)
@@ -1025,13 +1025,13 @@ internal static partial class Module1
     internal static unsafe bool GetDoubleValue(rt* value, double* v)
     {
         // The double is stored 8 bytes into the value object.
-        return hal((double*)((byte*)value + 8), v);
+        return CopyDouble((double*)((byte*)value + 8), v);
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool ParseDoubleValue(rt* value, std.ee* s)
+    internal static unsafe bool ParseDoubleValue(rt* value, std.basic_string* s)
     {
-        return ham(s, (double*)((byte*)value + 8));
+        return ParseDouble(s, (double*)((byte*)value + 8));
     }
 
     internal static unsafe void* GetBoolValuePointer(sd* value)
@@ -1043,13 +1043,13 @@ internal static partial class Module1
     internal static unsafe bool GetBoolValue(sd* value, double* v)
     {
         // The flag is stored at offset 8 and reported through a double.
-        return hbm((bool*)((byte*)value + 8), v);
+        return CopyBoolAsDouble((bool*)((byte*)value + 8), v);
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool ParseBoolValue(sd* value, std.ee* s)
+    internal static unsafe bool ParseBoolValue(sd* value, std.basic_string* s)
     {
-        return hbn(s, (bool*)((byte*)value + 8));
+        return ParseBool(s, (bool*)((byte*)value + 8));
     }
 
     internal static unsafe std.kz* GetBondStereoAt(std.se* vector, uint _Pos)
@@ -1071,6 +1071,6 @@ internal static partial class Module1
 
     internal static unsafe void AddBondStereo(std.se* vector, std.kz* _Val)
     {
-        fla(vector, _Val);
+        AppendBondStereo(vector, _Val);
     }
 }

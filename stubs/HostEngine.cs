@@ -2,8 +2,8 @@
 // program and Module1 keeps its pointers in 32-bit ints, so this stand-in hands out memory from
 // one anonymous mapping placed below 4 GiB. Each function does only the small thing its call
 // site in Module1 needs, on the layouts that Module1 reads:
-//   std.ee (a string): characters inline at 0 below a capacity of 16, else a pointer at 0;
-//     the length at 16 and the capacity at 20.
+//   std.basic_string: characters inline at 0 below a capacity of 16, else a pointer at 0; the
+//     length at 16 and the capacity at 20.
 //   vectors: begin, end and capacity pointers at 0, 4 and 8.
 //   lists, trees and containers: the head node pointer at 0 and the size at 4.
 //   oc (a named value): name string at 0, source string at 24, value type at 56.
@@ -26,7 +26,7 @@ internal static partial class Module1
 
     // operator new: throws OutOfMemoryException, as the host's allocator throws, when the
     // request does not fit.
-    internal static unsafe void* kph(uint size)
+    internal static unsafe void* @new(uint size)
     {
         lock (liveBlocks)
         {
@@ -68,8 +68,8 @@ internal static partial class Module1
         }
     }
 
-    // operator delete: null and blocks not handed out by kph are ignored.
-    internal static unsafe void krr(void* block)
+    // operator delete: null and blocks not handed out by new are ignored.
+    internal static unsafe void delete(void* block)
     {
         lock (liveBlocks)
         {
@@ -84,7 +84,7 @@ internal static partial class Module1
 
     internal static unsafe void delete(void* block, uint size)
     {
-        krr(block);
+        delete(block);
     }
 
     internal static long csGetRealTime_ms()
@@ -92,21 +92,21 @@ internal static partial class Module1
         return Stopwatch.GetTimestamp() * 1000 / Stopwatch.Frequency;
     }
 
-    private static unsafe sbyte* StringText(std.ee* value)
+    private static unsafe sbyte* StringText(std.basic_string* value)
     {
         int holder = (int)value;
         return GetAutoStringText((AutoString*)&holder);
     }
 
-    private static unsafe void FreeStringBuffer(std.ee* value)
+    private static unsafe void FreeStringBuffer(std.basic_string* value)
     {
         if (*(int*)((byte*)value + 20) >= 16)
         {
-            krr((void*)*(int*)value);
+            delete((void*)*(int*)value);
         }
     }
 
-    private static unsafe void AssignString(std.ee* value, sbyte* text, int length)
+    private static unsafe void AssignString(std.basic_string* value, sbyte* text, int length)
     {
         FreeStringBuffer(value);
         if (length < 0)
@@ -121,7 +121,7 @@ internal static partial class Module1
         *(int*)((byte*)value + 20) = 15;
         if (length >= 16)
         {
-            chars = (sbyte*)kph((uint)length + 1);
+            chars = (sbyte*)@new((uint)length + 1);
             *(int*)value = (int)chars;
             *(int*)((byte*)value + 20) = length;
         }
@@ -133,24 +133,24 @@ internal static partial class Module1
         *(int*)((byte*)value + 16) = length;
     }
 
-    private static unsafe void ReleaseString(std.ee* value)
+    private static unsafe void ReleaseString(std.basic_string* value)
     {
         if (value != null)
         {
             FreeStringBuffer(value);
-            krr(value);
+            delete(value);
         }
     }
 
-    private static unsafe bool SameString(std.ee* left, std.ee* right)
+    private static unsafe bool SameString(std.basic_string* left, std.basic_string* right)
     {
         return new string(StringText(left)) == new string(StringText(right));
     }
 
     // Assigns text to an AutoString; null text leaves it empty.
-    internal static unsafe void fbj(AutoString* target, sbyte* text, int length)
+    internal static unsafe void SetAutoStringText(AutoString* target, sbyte* text, int length)
     {
-        std.ee* value = (std.ee*)*(int*)target;
+        std.basic_string* value = (std.basic_string*)*(int*)target;
         if (text == null)
         {
             ReleaseString(value);
@@ -159,21 +159,21 @@ internal static partial class Module1
         }
         if (value == null)
         {
-            value = (std.ee*)kph(24);
+            value = (std.basic_string*)@new(24);
             *(int*)target = (int)value;
         }
         AssignString(value, text, length);
     }
 
-    internal static unsafe void fkk(std.rr* holder)
+    internal static unsafe void DestroyHeldString(std.rr* holder)
     {
-        ReleaseString((std.ee*)*(int*)holder);
+        ReleaseString((std.basic_string*)*(int*)holder);
         *(int*)holder = 0;
     }
 
     private static unsafe void ReleaseVector(void* vector)
     {
-        krr((void*)*(int*)vector);
+        delete((void*)*(int*)vector);
         *(int*)vector = 0;
         *(int*)((byte*)vector + 4) = 0;
         *(int*)((byte*)vector + 8) = 0;
@@ -186,10 +186,10 @@ internal static partial class Module1
         for (int node = head == 0 ? 0 : *(int*)head; node != 0 && node != head;)
         {
             int next = *(int*)node;
-            krr((void*)node);
+            delete((void*)node);
             node = next;
         }
-        krr((void*)head);
+        delete((void*)head);
         *(int*)owner = 0;
         *(int*)((byte*)owner + 4) = 0;
     }
@@ -200,9 +200,9 @@ internal static partial class Module1
         if (end + size > *(int*)((byte*)vector + 8))
         {
             int capacity = Math.Max(2 * (end - begin), 4 * size);
-            int grown = (int)kph((uint)capacity);
+            int grown = (int)@new((uint)capacity);
             Buffer.MemoryCopy((void*)begin, (void*)grown, capacity, end - begin);
-            krr((void*)begin);
+            delete((void*)begin);
             end = grown + end - begin;
             *(int*)vector = grown;
             *(int*)((byte*)vector + 8) = grown + capacity;
@@ -211,42 +211,42 @@ internal static partial class Module1
         *(int*)((byte*)vector + 4) = end + size;
     }
 
-    internal static unsafe void ftt(std.ph* vector) { ReleaseVector(vector); }
-    internal static unsafe void fqn(std.nu* vector) { ReleaseVector(vector); }
-    internal static unsafe void fqz(std.oi* vector) { ReleaseVector(vector); }
-    internal static unsafe void frh(std.ou* vector) { ReleaseVector(vector); }
-    internal static unsafe void frs(std.ls* vector) { ReleaseVector(vector); }
-    internal static unsafe void fru(std.qt* vector) { ReleaseVector(vector); }
-    internal static unsafe void fse(std.qy* vector) { ReleaseVector(vector); }
-    internal static unsafe void hah(std.abz* tree, std.aca* head) { ReleaseNodes(tree); }
-    internal static unsafe void hab(std.aao* list, std.aap* head) { ReleaseNodes(list); }
-    internal static unsafe void gzu(std.aaf* container, std.aag* head) { ReleaseNodes(container); }
-    internal static unsafe void gzv(std.aah* container, std.aai* head) { ReleaseNodes(container); }
-    internal static unsafe void gzw(std.aaj* container, std.aak* head) { ReleaseNodes(container); }
+    internal static unsafe void FreeGridStorage(std.ph* vector) { ReleaseVector(vector); }
+    internal static unsafe void FreeVectorStorage(std.nu* vector) { ReleaseVector(vector); }
+    internal static unsafe void FreeVectorStorage(std.oi* vector) { ReleaseVector(vector); }
+    internal static unsafe void FreeVectorStorage(std.ou* vector) { ReleaseVector(vector); }
+    internal static unsafe void FreeVectorStorage(std.ls* vector) { ReleaseVector(vector); }
+    internal static unsafe void FreeVectorStorage(std.qt* vector) { ReleaseVector(vector); }
+    internal static unsafe void FreeVectorStorage(std.qy* vector) { ReleaseVector(vector); }
+    internal static unsafe void FreeTreeNodes(std.abz* tree, std.aca* head) { ReleaseNodes(tree); }
+    internal static unsafe void FreeListNodes(std.aao* list, std.aap* head) { ReleaseNodes(list); }
+    internal static unsafe void FreeContainerNodes(std.aaf* container, std.aag* head) { ReleaseNodes(container); }
+    internal static unsafe void FreeContainerNodes(std.aah* container, std.aai* head) { ReleaseNodes(container); }
+    internal static unsafe void FreeContainerNodes(std.aaj* container, std.aak* head) { ReleaseNodes(container); }
 
     // Destructors of objects that hold nothing the stand-in allocated.
-    internal static unsafe void fcg(IChem3DSurface* surface) { }
-    internal static unsafe void kpw(ExObject* value) { }
-    internal static unsafe void fpt(ActivateCheck* check) { }
-    internal static unsafe void fii(std.nf* iterator) { }
-    internal static unsafe void fif(std.ng* iterator) { }
-    internal static unsafe void kng(std.vp* iterator) { }
+    internal static unsafe void DestroyChem3DSurface(IChem3DSurface* surface) { }
+    internal static unsafe void DestroyExObject(ExObject* value) { }
+    internal static unsafe void DestroyActivateCheck(ActivateCheck* check) { }
+    internal static unsafe void DestroyDerivedIterator(std.nf* iterator) { }
+    internal static unsafe void DestroyDerivedIterator(std.ng* iterator) { }
+    internal static unsafe void DestroyIteratorBase(std.vp* iterator) { }
 
     // A list's head node links to itself.
-    internal static unsafe void* hhf(std.aap* list)
+    internal static unsafe void* AllocateListHead(std.aap* list)
     {
-        int* head = (int*)kph(8);
+        int* head = (int*)@new(8);
         head[0] = head[1] = (int)head;
         return head;
     }
 
-    internal static unsafe void fla(std.se* vector, std.kz* value)
+    internal static unsafe void AppendBondStereo(std.se* vector, std.kz* value)
     {
         AppendElement(vector, value, 28);
     }
 
     // The atom collection is a vector of atom pointers.
-    internal static unsafe bool fsd(aby* atoms, Atom* atom)
+    internal static unsafe bool CollectionContainsAtom(aby* atoms, Atom* atom)
     {
         for (int* at = (int*)*(int*)atoms; at < (int*)*(int*)((byte*)atoms + 4); at++)
         {
@@ -258,15 +258,15 @@ internal static partial class Module1
         return false;
     }
 
-    internal static unsafe void gas(std.agz* atoms)
+    internal static unsafe void ClearAtomCollection(std.agz* atoms)
     {
         *(int*)((byte*)atoms + 4) = *(int*)atoms;
     }
 
     // The values are a vector of oc pointers.
-    internal static unsafe oc* fji(ot* values, ValType.Type type)
+    internal static unsafe oc* AddValue(ot* values, ValType.Type type)
     {
-        oc* value = (oc*)kph(60);
+        oc* value = (oc*)@new(60);
         *(int*)((byte*)value + 20) = 15;
         *(int*)((byte*)value + 44) = 15;
         *(int*)((byte*)value + 56) = (int)type;
@@ -274,11 +274,11 @@ internal static partial class Module1
         return value;
     }
 
-    internal static unsafe oc* fjk(ot* values, std.ee* name, std.ee* source)
+    internal static unsafe oc* FindValue(ot* values, std.basic_string* name, std.basic_string* source)
     {
         for (int* at = (int*)*(int*)values; at < (int*)*(int*)((byte*)values + 4); at++)
         {
-            if (SameString((std.ee*)*at, name) && SameString((std.ee*)(*at + 24), source))
+            if (SameString((std.basic_string*)*at, name) && SameString((std.basic_string*)(*at + 24), source))
             {
                 return (oc*)*at;
             }
@@ -286,7 +286,7 @@ internal static partial class Module1
         return null;
     }
 
-    internal static unsafe void fjj(ot* values, oc* value)
+    internal static unsafe void RemoveValue(ot* values, oc* value)
     {
         int* end = (int*)*(int*)((byte*)values + 4);
         for (int* at = (int*)*(int*)values; at < end; at++)
@@ -295,36 +295,36 @@ internal static partial class Module1
             {
                 Buffer.MemoryCopy(at + 1, at, (end - at) * 4, (end - at - 1) * 4);
                 *(int*)((byte*)values + 4) -= 4;
-                FreeStringBuffer((std.ee*)value);
-                FreeStringBuffer((std.ee*)((byte*)value + 24));
-                krr(value);
+                FreeStringBuffer((std.basic_string*)value);
+                FreeStringBuffer((std.basic_string*)((byte*)value + 24));
+                delete(value);
                 return;
             }
         }
     }
 
-    internal static unsafe void fqr(oc* value, std.ee* name)
+    internal static unsafe void SetValueName(oc* value, std.basic_string* name)
     {
-        AssignString((std.ee*)value, StringText(name), -1);
+        AssignString((std.basic_string*)value, StringText(name), -1);
     }
 
-    internal static unsafe void fqp(oc* value, std.ee* source)
+    internal static unsafe void SetValueSource(oc* value, std.basic_string* source)
     {
-        AssignString((std.ee*)((byte*)value + 24), StringText(source), -1);
+        AssignString((std.basic_string*)((byte*)value + 24), StringText(source), -1);
     }
 
-    internal static unsafe bool ham(std.ee* text, double* value)
+    internal static unsafe bool ParseDouble(std.basic_string* text, double* value)
     {
         return double.TryParse(new string(StringText(text)), NumberStyles.Float, CultureInfo.InvariantCulture, out *value);
     }
 
-    internal static unsafe bool hal(double* stored, double* value)
+    internal static unsafe bool CopyDouble(double* stored, double* value)
     {
         *value = *stored;
         return true;
     }
 
-    internal static unsafe bool hbn(std.ee* text, bool* flag)
+    internal static unsafe bool ParseBool(std.basic_string* text, bool* flag)
     {
         string s = new string(StringText(text)).Trim();
         if (s == "1" || s == "0")
@@ -335,7 +335,7 @@ internal static partial class Module1
         return bool.TryParse(s, out *flag);
     }
 
-    internal static unsafe bool hbm(bool* stored, double* value)
+    internal static unsafe bool CopyBoolAsDouble(bool* stored, double* value)
     {
         *value = *stored ? 1.0 : 0.0;
         return true;

@@ -18,10 +18,8 @@ internal struct csTimeout { } internal struct csTimeout_Base { } internal struct
 internal struct csTimerCPUExpensive { } internal struct aby { } internal struct la { }
 internal struct ln { } internal struct lo { } internal struct mo { } internal struct na { }
 internal struct nc { } internal struct nd { } internal struct nh { } internal struct ni { }
-internal struct nj { } internal struct nm { } internal struct np { } internal struct nq { }
-internal struct nr { } internal struct nt { } internal struct nx { } internal struct ny { }
-internal struct oa { } internal struct oc { } internal struct ot { } internal struct rt { }
-internal struct sd { }
+internal struct nj { } internal struct nm { } internal struct oa { } internal struct oc { }
+internal struct ot { } internal struct rt { } internal struct sd { }
 internal struct ExObject { internal enum ObjectType { Color, Font, CDXProp } }
 internal struct ValType { internal enum Type { } }
 internal struct CGXBCurrencyEdit { internal struct tagSelData { } }
@@ -33,19 +31,24 @@ namespace std
     internal struct aaf { } internal struct aag { } internal struct aah { } internal struct aai { }
     internal struct aaj { } internal struct aak { } internal struct aao { } internal struct aap { }
     internal struct abz { } internal struct aca { } internal struct agz { } internal struct bew { }
-    internal struct ed { } internal struct ee { } internal struct fx { } internal struct kz { }
+    internal struct ed { } internal struct fx { } internal struct kz { }
     internal struct lq { } internal struct ls { } internal struct nb { } internal struct nf { }
     internal struct ng { } internal struct nk { } internal struct nl { } internal struct nn { }
     internal struct no { } internal struct ns { } internal struct nu { } internal struct nz { }
     internal struct of { } internal struct og { } internal struct oh { } internal struct oi { }
     internal struct oj { } internal struct ou { } internal struct ph { } internal struct qt { }
     internal struct qu { } internal struct qy { } internal struct ra { } internal struct rr { }
-    internal struct se { } internal struct vp { }
+    internal struct se { } internal struct vp { } internal struct basic_string { }
 }
 
 namespace cs { internal struct lm { } }
 namespace ATL { internal struct nw { } }
-namespace msclr.interop.details { internal struct od { } }
+namespace msclr.interop.details { internal struct char_buffer { } }
+
+// The holders of GCHandles to managed objects.
+internal struct AutoDockUIHandle { } internal struct AutoDockStatusHandle { }
+internal struct RegexHandle { } internal struct GeneralSettingsHandle { }
+internal struct EventHandlerHandle { } internal struct AutoDockResultsHandle { }
 
 // Managed types of another host assembly, held by Module1 through GCHandles.
 namespace LanveTec

@@ -11,7 +11,7 @@ public unsafe class Module1Tests
 {
     private static byte* New(uint size)
     {
-        return (byte*)Module1.kph(size);
+        return (byte*)Module1.@new(size);
     }
 
     private static AutoString* Text(string text)
@@ -19,14 +19,14 @@ public unsafe class Module1Tests
         AutoString* value = (AutoString*)New(4);
         fixed (byte* chars = Encoding.ASCII.GetBytes(text + "\0"))
         {
-            Module1.fbj(value, (sbyte*)chars, -1);
+            Module1.SetAutoStringText(value, (sbyte*)chars, -1);
         }
         return value;
     }
 
-    private static std.ee* String(string text)
+    private static std.basic_string* String(string text)
     {
-        return (std.ee*)*(int*)Text(text);
+        return (std.basic_string*)*(int*)Text(text);
     }
 
     [Fact]
@@ -95,7 +95,7 @@ public unsafe class Module1Tests
     [Fact]
     public void HandleHoldersKeepTheirHandleUntilFreed()
     {
-        np* holder = (np*)New(4);
+        AutoDockUIHandle* holder = (AutoDockUIHandle*)New(4);
         Module1.InitAutoDockUIHandle(holder);
         int handle = *(int*)holder;
         Assert.Null(Module1.GetAutoDockUI(holder));
@@ -105,7 +105,7 @@ public unsafe class Module1Tests
         Assert.Equal(handle, *(int*)holder);
         Module1.FreeAutoDockUIHandle(holder);
         Assert.Equal(0, *(int*)holder);
-        nr* regexHolder = (nr*)New(4);
+        RegexHandle* regexHolder = (RegexHandle*)New(4);
         Regex regex = new Regex("a+");
         Module1.InitRegexHandle(regexHolder, regex);
         Assert.Same(regex, Module1.GetRegex(regexHolder));
