@@ -300,9 +300,9 @@ internal static partial class Module1
         return *(int*)((byte*)atomType + 32);
     }
 
-    internal static unsafe void SetGroupFlag(ModelGroup* group, [MarshalAs(UnmanagedType.U1)] bool f)
+    internal static unsafe void SetGroupFlag(ModelGroup* group, [MarshalAs(UnmanagedType.U1)] bool flag)
     {
-        *(bool*)((byte*)group + 204) = f;
+        *(bool*)((byte*)group + 204) = flag;
     }
 
     internal static unsafe CguiStructureBar* GetStructureBar(CguiStructureCDPanel* panel)
@@ -496,9 +496,9 @@ internal static partial class Module1
         }
     }
 
-    internal static unsafe std.no* InitActivateCheckHolder(std.no* holder, ActivateCheck* _Ptr)
+    internal static unsafe std.no* InitActivateCheckHolder(std.no* holder, ActivateCheck* check)
     {
-        *(int*)holder = (int)_Ptr;
+        *(int*)holder = (int)check;
         return holder;
     }
 
@@ -520,12 +520,12 @@ internal static partial class Module1
 
     [SecurityCritical]
     [DebuggerStepThrough]
-    internal static unsafe AutoDockUIHandle* SetAutoDockUI(AutoDockUIHandle* handle, LanveTec.AutoDockUI t)
+    internal static unsafe AutoDockUIHandle* SetAutoDockUI(AutoDockUIHandle* handle, LanveTec.AutoDockUI value)
     {
         // The same handle is reused and only its target is replaced. No new handle is allocated,
         // so the holder keeps its value.
         GCHandle gcHandle = (GCHandle)new IntPtr(*(int*)handle);
-        gcHandle.Target = (object)t;
+        gcHandle.Target = value;
         return handle;
     }
 
@@ -546,7 +546,7 @@ internal static partial class Module1
     {
         // A handle to null is allocated up front so that Set can later just retarget it. Every
         // Init needs a matching Free, or the handle leaks.
-        IntPtr pointer = (IntPtr)GCHandle.Alloc((object)null);
+        IntPtr pointer = (IntPtr)GCHandle.Alloc(null);
         *(int*)handle = (int)pointer.ToPointer();
         return handle;
     }
@@ -560,10 +560,10 @@ internal static partial class Module1
 
     [SecurityCritical]
     [DebuggerStepThrough]
-    internal static unsafe AutoDockStatusHandle* SetAutoDockStatus(AutoDockStatusHandle* handle, LanveTec.AutoDockStatus t)
+    internal static unsafe AutoDockStatusHandle* SetAutoDockStatus(AutoDockStatusHandle* handle, LanveTec.AutoDockStatus value)
     {
         GCHandle gcHandle = (GCHandle)new IntPtr(*(int*)handle);
-        gcHandle.Target = (object)t;
+        gcHandle.Target = value;
         return handle;
     }
 
@@ -580,7 +580,7 @@ internal static partial class Module1
     [SecuritySafeCritical]
     internal static unsafe AutoDockStatusHandle* InitAutoDockStatusHandle(AutoDockStatusHandle* handle)
     {
-        IntPtr pointer = (IntPtr)GCHandle.Alloc((object)null);
+        IntPtr pointer = (IntPtr)GCHandle.Alloc(null);
         *(int*)handle = (int)pointer.ToPointer();
         return handle;
     }
@@ -601,20 +601,20 @@ internal static partial class Module1
         *(int*)handle = 0;
     }
 
-    internal static unsafe RegexHandle* InitRegexHandle(RegexHandle* handle, System.Text.RegularExpressions.Regex t)
+    internal static unsafe RegexHandle* InitRegexHandle(RegexHandle* handle, System.Text.RegularExpressions.Regex value)
     {
         // Unlike the other holders, this one is created with its target already set, and it has no
         // setter.
-        IntPtr pointer = (IntPtr)GCHandle.Alloc((object)t);
+        IntPtr pointer = (IntPtr)GCHandle.Alloc(value);
         *(int*)handle = (int)pointer.ToPointer();
         return handle;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool AreIteratorsDifferent(std.ns* left, std.ns* _Right)
+    internal static unsafe bool AreIteratorsDifferent(std.ns* left, std.ns* right)
     {
         // Two iterators are equal only when they point at the same node.
-        return *(int*)left != *(int*)_Right;
+        return *(int*)left != *(int*)right;
     }
 
     internal static unsafe ModelObject** GetIteratorValue(std.ns* iterator)
@@ -632,10 +632,10 @@ internal static partial class Module1
 
     [DebuggerStepThrough]
     [SecurityCritical]
-    internal static unsafe GeneralSettingsHandle* SetGeneralSettings(GeneralSettingsHandle* handle, LanveTec.AD_General t)
+    internal static unsafe GeneralSettingsHandle* SetGeneralSettings(GeneralSettingsHandle* handle, LanveTec.AD_General value)
     {
         GCHandle gcHandle = (GCHandle)new IntPtr(*(int*)handle);
-        gcHandle.Target = (object)t;
+        gcHandle.Target = value;
         return handle;
     }
 
@@ -652,16 +652,16 @@ internal static partial class Module1
     [SecuritySafeCritical]
     internal static unsafe GeneralSettingsHandle* InitGeneralSettingsHandle(GeneralSettingsHandle* handle)
     {
-        IntPtr pointer = (IntPtr)GCHandle.Alloc((object)null);
+        IntPtr pointer = (IntPtr)GCHandle.Alloc(null);
         *(int*)handle = (int)pointer.ToPointer();
         return handle;
     }
 
-    internal static unsafe ModelFragment** GetFragmentAt(std.nu* vector, uint _Pos)
+    internal static unsafe ModelFragment** GetFragmentAt(std.nu* vector, uint index)
     {
         // Elements are 4-byte pointers stored from the begin pointer. No bounds check is done, so
-        // _Pos must be below GetFragmentCount.
-        return (ModelFragment**)((int)(_Pos * 4u) + *(int*)vector);
+        // index must be below GetFragmentCount.
+        return (ModelFragment**)((int)(index * 4u) + *(int*)vector);
     }
 
     internal static unsafe uint GetFragmentCount(std.nu* vector)
@@ -693,9 +693,9 @@ internal static partial class Module1
     {
     }
 
-    internal static unsafe ATL.nw* InitAtlString(ATL.nw* text, sbyte* psz)
+    internal static unsafe ATL.nw* InitAtlString(ATL.nw* text, sbyte* chars)
     {
-        *(int*)text = (int)psz;
+        *(int*)text = (int)chars;
         return text;
     }
 
@@ -708,10 +708,10 @@ internal static partial class Module1
 
     [SecurityCritical]
     [DebuggerStepThrough]
-    internal static unsafe EventHandlerHandle* SetEventHandler(EventHandlerHandle* handle, AutoDockEventHandler t)
+    internal static unsafe EventHandlerHandle* SetEventHandler(EventHandlerHandle* handle, AutoDockEventHandler value)
     {
         GCHandle gcHandle = (GCHandle)new IntPtr(*(int*)handle);
-        gcHandle.Target = (object)t;
+        gcHandle.Target = value;
         return handle;
     }
 
@@ -728,7 +728,7 @@ internal static partial class Module1
     [SecuritySafeCritical]
     internal static unsafe EventHandlerHandle* InitEventHandlerHandle(EventHandlerHandle* handle)
     {
-        IntPtr pointer = (IntPtr)GCHandle.Alloc((object)null);
+        IntPtr pointer = (IntPtr)GCHandle.Alloc(null);
         *(int*)handle = (int)pointer.ToPointer();
         return handle;
     }
@@ -749,10 +749,10 @@ internal static partial class Module1
 
     [SecurityCritical]
     [DebuggerStepThrough]
-    internal static unsafe AutoDockResultsHandle* SetAutoDockResults(AutoDockResultsHandle* handle, LanveTec.AutoDockResults t)
+    internal static unsafe AutoDockResultsHandle* SetAutoDockResults(AutoDockResultsHandle* handle, LanveTec.AutoDockResults value)
     {
         GCHandle gcHandle = (GCHandle)new IntPtr(*(int*)handle);
-        gcHandle.Target = (object)t;
+        gcHandle.Target = value;
         return handle;
     }
 
@@ -769,7 +769,7 @@ internal static partial class Module1
     [DebuggerStepThrough]
     internal static unsafe AutoDockResultsHandle* InitAutoDockResultsHandle(AutoDockResultsHandle* handle)
     {
-        IntPtr pointer = (IntPtr)GCHandle.Alloc((object)null);
+        IntPtr pointer = (IntPtr)GCHandle.Alloc(null);
         *(int*)handle = (int)pointer.ToPointer();
         return handle;
     }
@@ -833,9 +833,9 @@ internal static partial class Module1
         delete((void*)*(int*)buffer);
     }
 
-    internal static unsafe msclr.interop.details.char_buffer* AllocateBuffer(msclr.interop.details.char_buffer* buffer, uint _size)
+    internal static unsafe msclr.interop.details.char_buffer* AllocateBuffer(msclr.interop.details.char_buffer* buffer, uint size)
     {
-        *(int*)buffer = (int)@new(_size);
+        *(int*)buffer = (int)@new(size);
         return buffer;
     }
 
@@ -943,9 +943,9 @@ internal static partial class Module1
         FreeVectorStorage(vector);
     }
 
-    internal static unsafe ModelObject** GetObjectAt(std.qt* vector, uint _Pos)
+    internal static unsafe ModelObject** GetObjectAt(std.qt* vector, uint index)
     {
-        return (ModelObject**)((int)(_Pos * 4u) + *(int*)vector);
+        return (ModelObject**)((int)(index * 4u) + *(int*)vector);
     }
 
     internal static unsafe uint GetObjectCount(std.qt* vector)
@@ -971,10 +971,10 @@ internal static partial class Module1
         return value;
     }
 
-    internal static unsafe MODensityCube* GetCubeAt(std.qy* vector, uint _Pos)
+    internal static unsafe MODensityCube* GetCubeAt(std.qy* vector, uint index)
     {
         // Each cube takes 216 bytes. No bounds check is done here, unlike GetOrbitalCube.
-        return (MODensityCube*)((int)(_Pos * 216u) + *(int*)vector);
+        return (MODensityCube*)((int)(index * 216u) + *(int*)vector);
     }
 
     internal static unsafe uint GetCubeCount(std.qy* vector)
@@ -1052,15 +1052,15 @@ internal static partial class Module1
         return ParseBool(s, (bool*)((byte*)value + 8));
     }
 
-    internal static unsafe std.kz* GetBondStereoAt(std.se* vector, uint _Pos)
+    internal static unsafe std.kz* GetBondStereoAt(std.se* vector, uint index)
     {
-        // Elements are 28 bytes wide, and _Pos is not checked against GetBondStereoCount.
-        return (std.kz*)((int)(_Pos * 28u) + *(int*)vector);
+        // Elements are 28 bytes wide, and index is not checked against GetBondStereoCount.
+        return (std.kz*)((int)(index * 28u) + *(int*)vector);
     }
 
-    internal static unsafe std.kz* GetBondStereoAtConst(std.se* vector, uint _Pos)
+    internal static unsafe std.kz* GetBondStereoAtConst(std.se* vector, uint index)
     {
-        return (std.kz*)((int)(_Pos * 28u) + *(int*)vector);
+        return (std.kz*)((int)(index * 28u) + *(int*)vector);
     }
 
     internal static unsafe uint GetBondStereoCount(std.se* vector)
@@ -1069,8 +1069,8 @@ internal static partial class Module1
         return (uint)((*(int*)((byte*)vector + 4) - *(int*)vector) / 28);
     }
 
-    internal static unsafe void AddBondStereo(std.se* vector, std.kz* _Val)
+    internal static unsafe void AddBondStereo(std.se* vector, std.kz* value)
     {
-        AppendBondStereo(vector, _Val);
+        AppendBondStereo(vector, value);
     }
 }
