@@ -809,7 +809,7 @@ internal static partial class Module1
         ClearAtomCollection((std.agz*)((byte*)atoms + 60));
     }
 
-    internal static unsafe ValType.Type GetValueType(oc* value)
+    internal static unsafe ValType.Type GetValueType(NamedValue* value)
     {
         return (ValType.Type)(*(int*)((byte*)value + 56));
     }
@@ -876,17 +876,17 @@ internal static partial class Module1
         return holder;
     }
 
-    internal static unsafe oc* ReplaceValue(ot* values, ValType.Type type, std.basic_string* name, std.basic_string* source)
+    internal static unsafe NamedValue* ReplaceValue(NamedValueList* values, ValType.Type type, std.basic_string* name, std.basic_string* source)
     {
         // Any existing entry with the same name and source is removed before a new one is added,
         // so at most one such entry remains. The result is null when AddValue creates nothing,
         // and the old entry is gone in that case too.
-        oc* existing = FindValue(values, name, source);
+        NamedValue* existing = FindValue(values, name, source);
         if (existing != null)
         {
             RemoveValue(values, existing);
         }
-        oc* created = AddValue(values, type);
+        NamedValue* created = AddValue(values, type);
         if (created != null)
         {
             SetValueName(created, name);
@@ -1016,38 +1016,38 @@ internal static partial class Module1
         return (std.basic_string*)*(int*)holder;
     }
 
-    internal static unsafe void* GetDoubleValuePointer(rt* value)
+    internal static unsafe void* GetDoubleValuePointer(DoubleValue* value)
     {
         return (void*)((byte*)value + 8);
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool GetDoubleValue(rt* value, double* v)
+    internal static unsafe bool GetDoubleValue(DoubleValue* value, double* v)
     {
         // The double is stored 8 bytes into the value object.
         return CopyDouble((double*)((byte*)value + 8), v);
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool ParseDoubleValue(rt* value, std.basic_string* s)
+    internal static unsafe bool ParseDoubleValue(DoubleValue* value, std.basic_string* s)
     {
         return ParseDouble(s, (double*)((byte*)value + 8));
     }
 
-    internal static unsafe void* GetBoolValuePointer(sd* value)
+    internal static unsafe void* GetBoolValuePointer(BoolValue* value)
     {
         return (void*)((byte*)value + 8);
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool GetBoolValue(sd* value, double* v)
+    internal static unsafe bool GetBoolValue(BoolValue* value, double* v)
     {
         // The flag is stored at offset 8 and reported through a double.
         return CopyBoolAsDouble((bool*)((byte*)value + 8), v);
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool ParseBoolValue(sd* value, std.basic_string* s)
+    internal static unsafe bool ParseBoolValue(BoolValue* value, std.basic_string* s)
     {
         return ParseBool(s, (bool*)((byte*)value + 8));
     }

@@ -6,7 +6,7 @@
 //     length at 16 and the capacity at 20.
 //   vectors: begin, end and capacity pointers at 0, 4 and 8.
 //   lists, trees and containers: the head node pointer at 0 and the size at 4.
-//   oc (a named value): name string at 0, source string at 24, value type at 56.
+//   NamedValue: name string at 0, source string at 24, value type at 56.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -263,10 +263,10 @@ internal static partial class Module1
         *(int*)((byte*)atoms + 4) = *(int*)atoms;
     }
 
-    // The values are a vector of oc pointers.
-    internal static unsafe oc* AddValue(ot* values, ValType.Type type)
+    // The values are a vector of NamedValue pointers.
+    internal static unsafe NamedValue* AddValue(NamedValueList* values, ValType.Type type)
     {
-        oc* value = (oc*)@new(60);
+        NamedValue* value = (NamedValue*)@new(60);
         *(int*)((byte*)value + 20) = 15;
         *(int*)((byte*)value + 44) = 15;
         *(int*)((byte*)value + 56) = (int)type;
@@ -274,19 +274,19 @@ internal static partial class Module1
         return value;
     }
 
-    internal static unsafe oc* FindValue(ot* values, std.basic_string* name, std.basic_string* source)
+    internal static unsafe NamedValue* FindValue(NamedValueList* values, std.basic_string* name, std.basic_string* source)
     {
         for (int* at = (int*)*(int*)values; at < (int*)*(int*)((byte*)values + 4); at++)
         {
             if (SameString((std.basic_string*)*at, name) && SameString((std.basic_string*)(*at + 24), source))
             {
-                return (oc*)*at;
+                return (NamedValue*)*at;
             }
         }
         return null;
     }
 
-    internal static unsafe void RemoveValue(ot* values, oc* value)
+    internal static unsafe void RemoveValue(NamedValueList* values, NamedValue* value)
     {
         int* end = (int*)*(int*)((byte*)values + 4);
         for (int* at = (int*)*(int*)values; at < end; at++)
@@ -303,12 +303,12 @@ internal static partial class Module1
         }
     }
 
-    internal static unsafe void SetValueName(oc* value, std.basic_string* name)
+    internal static unsafe void SetValueName(NamedValue* value, std.basic_string* name)
     {
         AssignString((std.basic_string*)value, StringText(name), -1);
     }
 
-    internal static unsafe void SetValueSource(oc* value, std.basic_string* source)
+    internal static unsafe void SetValueSource(NamedValue* value, std.basic_string* source)
     {
         AssignString((std.basic_string*)((byte*)value + 24), StringText(source), -1);
     }

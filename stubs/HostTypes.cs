@@ -18,8 +18,8 @@ internal struct csTimeout { } internal struct csTimeout_Base { } internal struct
 internal struct csTimerCPUExpensive { } internal struct aby { } internal struct la { }
 internal struct ln { } internal struct lo { } internal struct mo { } internal struct na { }
 internal struct nc { } internal struct nd { } internal struct nh { } internal struct ni { }
-internal struct nj { } internal struct nm { } internal struct oa { } internal struct oc { }
-internal struct ot { } internal struct rt { } internal struct sd { }
+internal struct nj { } internal struct nm { } internal struct oa { } internal struct NamedValue { }
+internal struct NamedValueList { } internal struct DoubleValue { } internal struct BoolValue { }
 internal struct ExObject { internal enum ObjectType { Color, Font, CDXProp } }
 internal struct ValType { internal enum Type { } }
 internal struct CGXBCurrencyEdit { internal struct tagSelData { } }

@@ -116,9 +116,9 @@ public unsafe class Module1Tests
     [Fact]
     public void ReplaceValueLeavesOneEntryPerNameAndSource()
     {
-        ot* values = (ot*)New(12);
+        NamedValueList* values = (NamedValueList*)New(12);
         Module1.ReplaceValue(values, (ValType.Type)1, String("width"), String("user"));
-        oc* replaced = Module1.ReplaceValue(values, (ValType.Type)2, String("width"), String("user"));
+        NamedValue* replaced = Module1.ReplaceValue(values, (ValType.Type)2, String("width"), String("user"));
         Assert.Equal(4, *(int*)((byte*)values + 4) - *(int*)values);
         Assert.Equal((ValType.Type)2, Module1.GetValueType(replaced));
         Assert.Equal("width", new string((sbyte*)replaced));
@@ -145,13 +145,13 @@ public unsafe class Module1Tests
     [Fact]
     public void DoublesAndFlagsAreParsedAndReported()
     {
-        rt* number = (rt*)New(16);
+        DoubleValue* number = (DoubleValue*)New(16);
         double reported;
         Assert.True(Module1.ParseDoubleValue(number, String("2.5")));
         Assert.True(Module1.GetDoubleValue(number, &reported));
         Assert.Equal(2.5, reported);
         Assert.False(Module1.ParseDoubleValue(number, String("wide")));
-        sd* flag = (sd*)New(16);
+        BoolValue* flag = (BoolValue*)New(16);
         Assert.True(Module1.ParseBoolValue(flag, String("true")));
         Assert.True(Module1.GetBoolValue(flag, &reported));
         Assert.Equal(1.0, reported);
